@@ -1530,7 +1530,7 @@ namespace Quarovan.Geotechnics.IO.Tests
 
             var xmlSerializer = new XmlSerializer(typeof(List<string>));
             var propertyNames =
-                typeof(Soil).GetProperties().Where(p => p.CanWrite).Select(p => p.Name).ToList();
+                typeof(T).GetProperties().Where(p => p.CanWrite).Select(p => p.Name).ToList();
             if (!File.Exists(filename))
             {
                 using (var file = File.OpenWrite(filename))
@@ -1553,7 +1553,7 @@ namespace Quarovan.Geotechnics.IO.Tests
                     result = FindOldNameAttribute<T>(property);
                     if (result)
                     {
-                        break;
+                        continue;
                     }
                 }
                 Assert.IsTrue(result, string.Format("{0} Property {1} not found, if this has been renamed a [XmlOldName] attribute must be added for backward compatibility! ", typeof(T).Name, property));
