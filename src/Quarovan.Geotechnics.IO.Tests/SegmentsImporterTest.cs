@@ -77,7 +77,8 @@ namespace Quarovan.Geotechnics.IO.Tests
                 foreach (var ssp in soilsegment.StochasticSoilModel.StochasticSoilProfiles)
                 {
                     Assert.IsTrue(ssp.Profile!= null, "Stochastic SoilProfile is not assigned a value");
-                    Assert.IsTrue(ssp.Profile is SoilProfile1D, "Only 1D soilprofiles are expected in this test");var casted = (SoilProfile1D)ssp.Profile;
+                    Assert.IsTrue(ssp.Profile is SoilProfile1D, "Only 1D soilprofiles are expected in this test");
+                    var casted = (SoilProfile1D)ssp.Profile;
                     Assert.IsTrue(casted.Layers.Count > 0);
                 }
             }

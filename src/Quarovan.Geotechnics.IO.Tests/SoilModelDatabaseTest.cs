@@ -112,8 +112,8 @@ namespace Quarovan.Geotechnics.IO.Tests
 
             //makes no sense to test all functions, I think reading all soils is good enough
             sqliteDatabase.Open(uncPath);
-            var SoilList = sqliteDatabase.ReadSoils();
-            Assert.IsTrue(SoilList.Soils.Count > 0);
+            var soilList = sqliteDatabase.ReadSoils();
+            Assert.IsTrue(soilList.Soils.Count > 0);
 
             sqliteDatabase.Close();
         }

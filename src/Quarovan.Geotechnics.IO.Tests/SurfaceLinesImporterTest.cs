@@ -105,7 +105,7 @@ namespace Quarovan.Geotechnics.IO.Tests
         }
 
         [Test()]
-        public void SurfaceLine_Imp0rt_CheckIfCoordinateConverterHasBeenInitialized()
+        public void SurfaceLine_Import_CheckIfCoordinateConverterHasBeenInitialized()
         {
             // Setup
             var importer = new SurfaceLinesImporter();

@@ -18,7 +18,7 @@ namespace Quarovan.Standard.Language
         public static string GetTranslatedText(Type type, string key)
         {
             var texts = GetTranslations(type.Assembly);
-            return texts.TryGetValue(key, out var text) ? text[(int) CurrentLanguage] : key;
+            return texts.TryGetValue(key, out var textPerLanguage) ? textPerLanguage[(int) CurrentLanguage] : key;
         }
 
         private static Dictionary<string, string[]> GetTranslations(Assembly assembly)
