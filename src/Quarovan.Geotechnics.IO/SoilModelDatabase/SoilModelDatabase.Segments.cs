@@ -34,7 +34,7 @@ namespace Quarovan.Geotechnics.IO
             {
                 var segment = new SoilSegment
                 {
-                    Name = (string) row[1], SegmentId = (string) row[2], Mechanism = (Mechanism) Enum.Parse(typeof(Mechanism), (string) row[3]),
+                    Name = (string) row[1], SegmentId = (string) row[2], Mechanism = Enum.Parse<Mechanism>((string) row[3]),
                     StochasticSoilModel = row[4] == null ? null : models[(long) row[4]]
                 };
                 segment.Points.AddRange(points[(long) row[0]].Select(p => new GeographicPoint(ToDouble(p[1]), ToDouble(p[2]))));
@@ -97,7 +97,7 @@ namespace Quarovan.Geotechnics.IO
                 Name = (string) r[1],
                 StochasticSoilProfiles = profiles[(long) r[0]].Select(p => new StochasticSoilProfile
                 {
-                    Profile = (string) p[1] == "2D" ? (SoilProfile) profiles2D[(long) p[2]] : profiles1D[(long) p[2]],
+                    Profile = (string) p[1] == "2D" ? profiles2D[(long) p[2]] : profiles1D[(long) p[2]],
                     Probability = ToDouble(p[3]) / divisor
                 }).ToList()
             });

@@ -38,7 +38,7 @@ namespace Quarovan.Geotechnics.IO
                             surfaceLine.Geometry.OriginalXy = new GeographicPoint(geometryPoint.X, geometryPoint.Y);
                             break;
                         default:
-                            surfaceLine.AddCharacteristicPoint(geometryPoint, (CharacteristicPointType) Enum.Parse(typeof(CharacteristicPointType), (string) point[5]));
+                            surfaceLine.AddCharacteristicPoint(geometryPoint, Enum.Parse<CharacteristicPointType>((string) point[5]));
                             break;
                     }
                 }

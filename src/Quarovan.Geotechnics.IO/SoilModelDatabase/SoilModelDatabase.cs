@@ -114,7 +114,7 @@ namespace Quarovan.Geotechnics.IO
             {
                 write();
             }
-            return ids.TryGetValue(name ?? "", out var id) ? id : (long?) null;
+            return ids.TryGetValue(name ?? "", out var id) ? id : null;
         }
 
         /// <summary>
