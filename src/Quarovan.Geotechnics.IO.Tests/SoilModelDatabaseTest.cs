@@ -438,7 +438,7 @@ namespace Quarovan.Geotechnics.IO.Tests
             {
                 soilModelSqLiteDatabase.New(@"Y:/Invalidpath");
                 var message = soilModelSqLiteDatabase.ErrorMessages.First(m => m.MessageType == LogMessageType.Error);
-                Assert.AreNotEqual("DBFileNotFoundError", message);
+                Assert.AreNotEqual("DBFileNotFoundError", message.Message);
                 Assert.AreEqual(LocalizationManager.GetTranslatedText(database.GetType(), "DBFileNotFoundError"),message.Message);
             }
 
@@ -447,7 +447,7 @@ namespace Quarovan.Geotechnics.IO.Tests
             {
                 soilModelSqLiteDatabase2.Open(@"Y:/Invalidpath");
                 var message = soilModelSqLiteDatabase2.ErrorMessages.First(m => m.MessageType == LogMessageType.Error);
-                Assert.AreNotEqual("DBFileNotFoundError",message);
+                Assert.AreNotEqual("DBFileNotFoundError",message.Message);
                 Assert.AreEqual(LocalizationManager.GetTranslatedText(database.GetType(), "DBFileNotFoundError"), message.Message);
             }
         }
@@ -537,7 +537,7 @@ namespace Quarovan.Geotechnics.IO.Tests
 // ReSharper restore InconsistentNaming
             ConvertFromGeoDatabaseCircularTest(TestDataFolder + @"soil1200materials.mdb", true);
             watch.Stop();
-            Assert.LessOrEqual(watch.Elapsed.Seconds, 65);
+            Assert.LessOrEqual(watch.Elapsed.TotalSeconds, 65);
         }
 
         [Test]
@@ -705,6 +705,7 @@ namespace Quarovan.Geotechnics.IO.Tests
             //set (reasonable) sample data
             using (var surfaceLine = newSurfaceLine)
             {
+                var oldDataEventValue = DataEventPublisher.IsDataEventPublishStopped;
                 DataEventPublisher.IsDataEventPublishStopped = false;
                 var geometryPoints = new LocalizedGeometryPointString();
                 geometryPoints.Points.Add(new GeometryPoint(0, 0, 0));
@@ -772,6 +773,7 @@ namespace Quarovan.Geotechnics.IO.Tests
                 {
                     storedSurfaceLines.ForEach(sl => sl.Dispose());
                     surfaceLine.Dispose();
+                    DataEventPublisher.IsDataEventPublishStopped = oldDataEventValue;
                 }
             }
         }
@@ -920,12 +922,12 @@ namespace Quarovan.Geotechnics.IO.Tests
 
             //stop measuring
             watch.Stop();
-            Console.WriteLine("StoreAndRestorePerformanceSqlite timing: " + watch.Elapsed.Seconds);
+            Console.WriteLine("StoreAndRestorePerformanceSqlite timing: " + watch.Elapsed.TotalSeconds);
 
             //Reset the IsDataEvent
             DataEventPublisher.IsDataEventPublishStopped = oldDataEventValue;
 
-            Assert.LessOrEqual(watch.Elapsed.Seconds,50);
+            Assert.LessOrEqual(watch.Elapsed.TotalSeconds,50);
         }
 
         [Test]
@@ -1275,6 +1277,7 @@ namespace Quarovan.Geotechnics.IO.Tests
             var db = new SoilModelDatabase();
             db.Open(TestDataFolder + "Groot Obvirel.soil");
             var profiles2D = db.ReadSoilProfiles2D();
+            db.Close();
             profiles2D[0].CenterCrestLocation = 40;
             profiles2D[0].ChangeLog = "Added CenterCrestLocation";
 
@@ -1302,6 +1305,7 @@ namespace Quarovan.Geotechnics.IO.Tests
             db.Open(TestDataFolder + @"SoilSegments_version_1_3_3.soil");
             Assert.IsTrue(db.DataBaseVersion.CompareTo(new Version(15, 0, 0, 0)) < 0);
             var models = db.ReadStochasticSoilModels();
+            db.Close();
             foreach (var sm in models.Where(sm=>sm.StochasticSoilProfiles.Count > 1))
             {
                 Assert.AreEqual(1.0, sm.StochasticSoilProfiles.Sum(sp=>sp.Probability),1e-3);
