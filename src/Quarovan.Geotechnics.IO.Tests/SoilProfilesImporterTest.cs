@@ -35,6 +35,21 @@ namespace Quarovan.Geotechnics.IO.Tests
         }
 
         [Test]
+        public void BlankSoilProfilesFileWithoutHeaderResultsInWarningMessage()
+        {
+            const string filename = "TestFiles/blank_soilprofiles.csv";
+            File.WriteAllText(filename, "\r\n  \r\n", System.Text.Encoding.ASCII);
+
+            var importer = new SoilProfilesImporter();
+            var soilProfiles = importer.ReadSoilProfiles(filename, new SoilList());
+
+            Assert.AreEqual(0, soilProfiles.Count);
+            Assert.NotNull(importer.ErrorMessages.FirstOrDefault(m => m.Message.Contains(
+                LocalizationManager.GetTranslatedText(typeof(SoilSegmentsImporter), "SoilprofilesCsvFileEmptyWarning").Replace("{0}", ""))));
+            File.Delete(filename);
+        }
+
+        [Test]
         public void ImportReturnsCorrectSoilProfiles()
         {
             var soilList = new SoilList();

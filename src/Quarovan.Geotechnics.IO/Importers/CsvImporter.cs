@@ -21,8 +21,8 @@ namespace Quarovan.Geotechnics.IO.Importers
         protected List<string[]> ReadRows(string file, string emptyWarningKey, out string[] header)
         {
             var rows = File.ReadAllLines(file).Where(l => l.Trim().Length > 0).Select(l => l.Split(';')).ToList();
-            header = rows[0];
-            if (rows.Count == 1)
+            header = rows.FirstOrDefault() ?? new string[0];
+            if (rows.Count <= 1)
             {
                 AddMessage(LogMessageType.Warning, file, emptyWarningKey, file);
             }
