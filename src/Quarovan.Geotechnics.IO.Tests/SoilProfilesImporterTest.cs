@@ -50,6 +50,17 @@ namespace Quarovan.Geotechnics.IO.Tests
         }
 
         [Test]
+        public void ReplacedLayerTakesItsBottomLevelFromTheNextLayer()
+        {
+            var profile = new SoilProfile1D();
+            profile.Layers.Add(new SoilLayer1D { TopLevel = 0 });
+            profile.Layers.Add(new SoilLayer1D { TopLevel = -2 });
+            profile.Layers[0] = new SoilLayer1D { TopLevel = 1 };
+
+            Assert.AreEqual(-2, profile.Layers[0].BottomLevel);
+        }
+
+        [Test]
         public void ImportReturnsCorrectSoilProfiles()
         {
             var soilList = new SoilList();

@@ -31,7 +31,7 @@ namespace Quarovan.Geotechnics.Soils
     }
 
     /// <summary>
-    /// The layers of a profile; each added layer gets the profile as its own.
+    /// The layers of a profile; each added or replaced layer gets the profile as its own.
     /// </summary>
     public class SoilLayer1DCollection : Collection<SoilLayer1D>
     {
@@ -46,6 +46,12 @@ namespace Quarovan.Geotechnics.Soils
         {
             item.SoilProfile = soilProfile;
             base.InsertItem(index, item);
+        }
+
+        protected override void SetItem(int index, SoilLayer1D item)
+        {
+            item.SoilProfile = soilProfile;
+            base.SetItem(index, item);
         }
     }
 }
